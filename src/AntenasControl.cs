@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class AntenasControl : MonoBehaviour {
+
+    public Component[] antenas;
+    private bool block;
+    private bool block2;
+	
+	// Use this for initialization
+	void Start () {
+	    
+	}
+
+    public void Hit()
+    {
+        // block stops recursion, since each Antena.Hit calls back here while this loop runs.
+        if (!block)
+        {
+            block = true;
+            // Children are re-read on each call, so deactivated antennas drop out.
+            antenas = gameObject.GetComponentsInChildren(typeof(Antena));
+            foreach(Antena antena in antenas)            {
+                antena.Hit();
+            }
+            block = false;
+        }
+    }
+
+    public void Kick(int n)
+    {
+        if (!block2)
+        {
+            block2 = true;
+            antenas = gameObject.GetComponentsInChildren(typeof(Antena));
+            foreach (Antena antena in antenas)
+            {
+                antena.Kick(n);
+            }
+            block2 = false;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+[System.Serializable]
+public class numberControl : MonoBehaviour {
+
+	private tk2dTextMesh		textMesh;
+
+	// Use this for initialization
+	
+	public virtual void Start () 
+	{
+		textMesh = (tk2dTextMesh)GetComponent(typeof(tk2dTextMesh));
+		// The scene name is shown as the level number.
+		textMesh.text = Application.loadedLevelName;
+	}
+
+	/// <summary>
+	/// Only the text alpha changes; the colour stays the same.
+	/// </summary>
+	public virtual void ChangeAlpha (float z)
+	{
+		float a;
+		Color color;
+		color = textMesh.color;
+		float b;
+		color.a = b = a = z;
+		Color c;
+		textMesh.color = c = color;
+	}
+}
