@@ -113,6 +113,7 @@ public class General : MonoBehaviour {
 	
 	
 	public virtual void Exit () {
+		Application.Quit();
 		}
 	
 	public virtual void Main () {}
