@@ -13,6 +13,6 @@ public class ResetGame : MonoBehaviour {
 	public virtual void OnPressed () 
 	{
 		// Stored progress goes back to level 1.
-		PlayerPrefs.SetInt ("Level", 1);
+		PlayerPrefs.SetInt ("current", 1);
 	}
 }

@@ -21,6 +21,6 @@ public class StartGame : MonoBehaviour {
 		// This waits one second so the fade can play out first.
 		yield return new WaitForSeconds(1);
 		// The stored level defaults to 1 when none has been saved.
-		Application.LoadLevel(PlayerPrefs.GetInt ("Level", 1).ToString());
+		Application.LoadLevel(PlayerPrefs.GetInt ("current", 1).ToString());
 	}
 }

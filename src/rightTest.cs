@@ -13,6 +13,6 @@ public class rightTest : MonoBehaviour {
 	public virtual void OnPressed () 
 	{
 		// This loads the scene after the stored level, since scenes are named by number.
-		Application.LoadLevel((PlayerPrefs.GetInt ("Level")+1).ToString());
+		Application.LoadLevel((PlayerPrefs.GetInt ("current")+1).ToString());
 	}
 }
