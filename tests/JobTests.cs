@@ -8,14 +8,12 @@ public class JobTests
 {
     public JobTests() { Host.Reset(); }
 
-    static T Button<T>(float x = 0) where T : MonoBehaviour, new() => Level.Obj(typeof(T).Name, x, 0, size: 18).AddComponent<T>();
-
     internal static StartGame Menu(float x)
     {
         GameObject fader = Level.Obj("Fader2");
         fader.SetActive(false);
         fader.AddComponent<fader2>();
-        var start = Button<StartGame>(x);
+        var start = Level.Button<StartGame>(x);
         start.faderPrefab = fader.transform;
         return start;
     }
@@ -228,17 +226,13 @@ public class JobTests
         PlayerPrefs.SetInt("current", 5);
         PlayerPrefs.SetInt("max", 7);
         Level.Load("5");
-        Button<Arrows>();
+        Level.Button<Arrows>();
         Host.Frames(1);
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("6", Application.loadedLevelName);
+        Assert.Equal("6", Level.Press());
         Level.Load("6");
-        Button<Arrows>().left = true;
+        Level.Button<Arrows>().left = true;
         Host.Frames(1);
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("5", Application.loadedLevelName);
+        Assert.Equal("5", Level.Press());
     }
 
     [Fact]
@@ -265,12 +259,10 @@ public class JobTests
         Level.Load("3");
         Level.General();
         Level.Load("menu");
-        Button<rightTest>();
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("4", Application.loadedLevelName);
+        Level.Button<rightTest>();
+        Assert.Equal("4", Level.Press());
         Level.Load("menu");
-        Button<ResetGame>();
+        Level.Button<ResetGame>();
         Menu(40);
         Host.Frames(1);
         Host.Press(0, 0);
@@ -278,15 +270,11 @@ public class JobTests
         Host.Seconds(1.1);
         Assert.Equal("1", Application.loadedLevelName);
         Level.Load("ending");
-        Button<endingButton>();
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("1", Application.loadedLevelName);
+        Level.Button<endingButton>();
+        Assert.Equal("1", Level.Press());
         Level.Load("7");
-        Button<RestartLevel>();
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("7", Application.loadedLevelName);
+        Level.Button<RestartLevel>();
+        Assert.Equal("7", Level.Press());
         Assert.Null(GameObject.Find("RestartLevel"));
     }
 
@@ -295,7 +283,7 @@ public class JobTests
     {
         Level.Load("3");
         Level.General();
-        Button<Exit>(40);
+        Level.Button<Exit>(40);
         Host.Seconds(1.2);
         Host.Press(40, 0);
         Assert.True(Application.quitAsked);

@@ -29,6 +29,17 @@ static class Level
         return gameObject;
     }
 
+    /// <summary>A button of that kind at (x, 0), named by it.</summary>
+    public static T Button<T>(float x = 0) where T : MonoBehaviour, new() => Obj(typeof(T).Name, x, 0, size: 18).AddComponent<T>();
+
+    /// <summary>Presses at (x, 0) and gives the level loaded at the end of the frame.</summary>
+    public static string Press(float x = 0)
+    {
+        Host.Press(x, 0);
+        Host.Frames(1);
+        return Application.loadedLevelName;
+    }
+
     /// <summary>A piece of the chain, named by its tag, pointing left and right, on the chains given.</summary>
     public static T Piece<T>(string tag, float x, float y, params int[] numbers) where T : MonoBehaviour, new()
     {

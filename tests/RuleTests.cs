@@ -98,7 +98,7 @@ public class RuleTests
     static Arrows Arrow(string level, bool left)
     {
         Level.Load(level);
-        var arrow = Level.Obj("Arrow", size: 18).AddComponent<Arrows>();
+        var arrow = Level.Button<Arrows>();
         arrow.left = left;
         Host.Frames(1);
         return arrow;
@@ -113,12 +113,8 @@ public class RuleTests
         Assert.False(Arrow("1", true).gameObject.activeSelf);
         PlayerPrefs.SetInt("ended", 1);
         Arrow("50", false);
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("1", Application.loadedLevelName);
+        Assert.Equal("1", Level.Press());
         Arrow("1", true);
-        Host.Press(0, 0);
-        Host.Frames(1);
-        Assert.Equal("50", Application.loadedLevelName);
+        Assert.Equal("50", Level.Press());
     }
 }
