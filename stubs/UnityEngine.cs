@@ -156,8 +156,14 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             for (Transform t = transform; t != null; t = t.parent)
-                foreach (MonoBehaviour behaviour in t.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    behaviour.Send(methodName, null);
+                t.gameObject.Send(methodName, null);
+        }
+
+        /// <summary>Calls the method on each behaviour of this object that has one.</summary>
+        internal void Send(string methodName, object value)
+        {
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
+                behaviour.Send(methodName, value);
         }
 
         internal GameObject Copy(Transform parent, Dictionary<Object, Object> copies)
@@ -434,8 +440,7 @@ namespace UnityEngine
         private static void Enter(Collider self, Collider other)
         {
             if (self.gameObject.activeInHierarchy)
-                foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    behaviour.Send("OnTriggerEnter", other);
+                self.gameObject.Send("OnTriggerEnter", other);
         }
 
         internal static void Forget() => touching.Clear();
