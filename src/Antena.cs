@@ -73,15 +73,15 @@ public class Antena : MonoBehaviour {
                     // hit.
                     if (hit.collider.CompareTag("Cable") || hit.collider.CompareTag("Switch") || hit.collider.name.Equals("Moving"))
                     {
-                        hit.collider.gameObject.SendMessageUpwards("Hit", SendMessageOptions.DontRequireReceiver);
+                        hit.collider.gameObject.SendMessageUpwards("Hit", gameObject, SendMessageOptions.DontRequireReceiver);
                     }
                 }
                 gameObject.layer = layer;
             }
             
             animat.Play();
+            checkActive = false;
         }
-        checkActive = false;
     }
 
     public void Kick(int deleteNumber)

@@ -49,7 +49,7 @@ public class StartSignal : MonoBehaviour {
 				// Only objects tagged Cable or named "Moving" receive Hit.
 				if(((Collider)hit.collider).CompareTag("Cable") || hit.collider.name.Equals("Moving"))
 				{
-					((Collider)hit.collider).gameObject.SendMessageUpwards("Hit");
+					((Collider)hit.collider).gameObject.SendMessageUpwards("Hit", gameObject);
 				}
 			}
 		}

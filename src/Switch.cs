@@ -52,7 +52,7 @@ public class Switch : MonoBehaviour
 				{
 					if(hit.collider.CompareTag("Cable") || hit.collider.CompareTag("Switch") || hit.collider.name.Equals("Moving"))
 					{
-						hit.collider.gameObject.SendMessageUpwards("Hit", SendMessageOptions.DontRequireReceiver);
+						hit.collider.gameObject.SendMessageUpwards("Hit", gameObject, SendMessageOptions.DontRequireReceiver);
 					}				
 				}
 				gameObject.layer = layer;

@@ -151,12 +151,16 @@ namespace UnityEngine
 
         /// <summary>
         /// Calls the method on each behaviour of this object, then of each parent up to the root.
-        /// A method with a parameter gets null; one that returns IEnumerator runs as a coroutine.
+        /// A method with a parameter gets the value; sent no value, it is not called and an error
+        /// is printed, as the engine does. One that returns IEnumerator runs as a coroutine.
         /// </summary>
-        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
+            SendMessageUpwards(methodName, MonoBehaviour.noValue, options);
+
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             for (Transform t = transform; t != null; t = t.parent)
-                t.gameObject.Send(methodName, null);
+                t.gameObject.Send(methodName, value);
         }
 
         /// <summary>Calls the method on each behaviour of this object that has one.</summary>
@@ -263,6 +267,7 @@ namespace UnityEngine
         }
 
         private static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly object noValue = new object();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private bool awake;
         internal bool started;
@@ -327,6 +332,11 @@ namespace UnityEngine
             }
             if (method == null)
                 return false;
+            if (value == noValue && method.GetParameters().Length == 1)
+            {
+                Console.Error.WriteLine($"Failed to call function {methodName} of class {type.Name}: it requires 1 parameter and none was sent.");
+                return true;
+            }
             object[] arguments = method.GetParameters().Length == 0 ? null : new[] { value };
             if (method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arguments, null) is IEnumerator routine)
                 StartCoroutine(routine);

@@ -45,8 +45,13 @@ public class JobTests
         General general = Level.General();
         Level.Piece<StartSignal>("Starter", 0, 0, 1);
         Level.Piece<CableChecker>("Cable", 20, 0, 1);
-        Level.Piece<Switch>("Switch", 40, 0, 1);
+        Level.Piece<Switch>("Switch", 40, 0, 1).raycastDirection = new[] { Level.Right, Level.Left, new Vector3(0, -1, 0) };
         Level.Piece<CableChecker>("Cable", 60, 0, 1);
+        // A moving piece below the switch and one left of the second antenna.
+        HookMove[] moving =
+        {
+            Level.Obj("Moving", 40, -30, size: 18).AddComponent<HookMove>(), Level.Obj("Moving", 60, -100, size: 18).AddComponent<HookMove>(),
+        };
         Transform group = Level.Obj("Antennas").AddComponent<AntenasControl>().transform;
         Antena[] antennas = { Level.Piece<Antena>("Antena", 80, 0, 1), Level.Piece<Antena>("Antena", 80, -100, 1) };
         foreach (Antena antenna in antennas)
@@ -59,6 +64,7 @@ public class JobTests
         Host.Seconds(1.2);
         Host.Press(0, 0);
         Assert.All(antennas, antenna => Assert.True(antenna.animat.playing));
+        Assert.All(moving, piece => Assert.True(piece.go));
         Assert.Equal("BarOpen", hook.hiderAnimator.clip);
     }
 
