@@ -74,12 +74,11 @@ public class HookControl : MonoBehaviour {
 	
 	public virtual void FixedUpdate () 
 	{
-		bool gs = true;
 		if (general.GetEnding () == false)
 		{
 			if (go == true)
 			{
-				if (general.GetFault () == gs) 
+				if (general.GetFault () == true) 
 				{
 					go = false;
 					StartCoroutine (EndLive());
@@ -89,25 +88,18 @@ public class HookControl : MonoBehaviour {
 				{
 				if (tweens == true)
 				{
-					Vector3 e;
 					// The step per tick scales with the starting element count. For example, 6
 					// elements with tweensValue 1.5 moves 4 units per tick.
-					float vec = movingPart.localPosition.x + startingNumberOfElements/tweensValue;
-					e = movingPart.localPosition;
-					float n;
-					e.x = n = vec;
-					Vector3 m;
-					movingPart.localPosition = m = e;
+					Vector3 position = movingPart.localPosition;
+					position.x += startingNumberOfElements/tweensValue;
+					movingPart.localPosition = position;
 				}
 				else
 				{
 					// Without tweens the bar moves a fixed 5 units per tick.
-					float vex = movingPart.localPosition.x + 5;
-					Vector3 e = movingPart.localPosition;
-					float b1;
-					e.x = b1 = vex;
-					Vector3 b0;
-					movingPart.localPosition = b0 = e;
+					Vector3 position = movingPart.localPosition;
+					position.x += 5;
+					movingPart.localPosition = position;
 				}
 			}
 			}
@@ -247,12 +239,8 @@ public class HookControl : MonoBehaviour {
 		{		
 			value1 -= 0.5f;
 			yield return new WaitForSeconds(0.02f);
-			float vec;						
-			float x;
-			vec = movingPart.localPosition.x - 2f;
-			Vector3 vector;
-			vector = movingPart.localPosition;
-			vector.x = x = vec;
+			Vector3 vector = movingPart.localPosition;
+			vector.x -= 2f;
 			movingPart.localPosition = vector;
 		}
 		
@@ -260,35 +248,23 @@ public class HookControl : MonoBehaviour {
 		{		
 			value1 += 0.5f;
 			yield return new WaitForSeconds(0.02f);
-			float vec5;
-			float x2;
-			vec5 = movingPart.localPosition.x + 2f;
-			Vector3 vector2;
-			vector2 = movingPart.localPosition;
-			vector2.x = x2 = vec5;
-			movingPart.localPosition = vector2;
+			Vector3 vector = movingPart.localPosition;
+			vector.x += 2f;
+			movingPart.localPosition = vector;
 		}
 		
 		while (movingPart.localPosition.x > startingPosition)
 		{
 			yield return new WaitForSeconds(0.02f);
-			float vec8;						
-			float x3;
-			vec8 = movingPart.localPosition.x - 8;
-			Vector3 vector3;
-			vector3 = movingPart.localPosition;
-			vector3.x = x3 = vec8;
-			movingPart.localPosition = vector3;
+			Vector3 vector = movingPart.localPosition;
+			vector.x -= 8;
+			movingPart.localPosition = vector;
 		}
 		
-		float vec11;						
-		float x4;
-		vec11 = startingPosition;
-		Vector3 vector4;
-		vector4 = movingPart.localPosition;
-		vector4.x = x4 = vec11;
+		Vector3 start = movingPart.localPosition;
+		start.x = startingPosition;
 		// The bar snaps to the exact start because 8-unit steps can overshoot it.
-		movingPart.localPosition = vector4;
+		movingPart.localPosition = start;
 		hiderAnimator.Play("BarBack");
 		isPlaying = false;
 		general.SetFault(false);
@@ -316,12 +292,8 @@ public class HookControl : MonoBehaviour {
 		{		
 			value1 -= 0.5f;
 			yield return new WaitForSeconds(0.02f);
-			float vec;						
-			float x;
-			vec = movingPart.localPosition.x - 2f;
-			Vector3 vector;
-			vector = movingPart.localPosition;
-			vector.x = x = vec;
+			Vector3 vector = movingPart.localPosition;
+			vector.x -= 2f;
 			movingPart.localPosition = vector;
 		}
 		
@@ -329,13 +301,9 @@ public class HookControl : MonoBehaviour {
 		{		
 			value1 += 0.5f;
 			yield return new WaitForSeconds(0.02f);
-			float vec5;
-			float x2;
-			vec5 = movingPart.localPosition.x + 2f;
-			Vector3 vector2;
-			vector2 = movingPart.localPosition;
-			vector2.x = x2 = vec5;
-			movingPart.localPosition = vector2;
+			Vector3 vector = movingPart.localPosition;
+			vector.x += 2f;
+			movingPart.localPosition = vector;
 		}
 		
 		if (audioControl != null)

@@ -26,12 +26,8 @@ public class HookMove : MonoBehaviour {
 	{
 		if (go == true)
 		{
-			float vec;						
-			float x;						
-			vec = transform.localPosition.x + 2;
-			Vector3 vector;
-			vector = transform.localPosition;
-			vector.x = x = vec;
+			Vector3 vector = transform.localPosition;
+			vector.x += 2;
 			transform.localPosition = vector; 
 		}
 	}

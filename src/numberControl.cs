@@ -17,14 +17,10 @@ public class numberControl : MonoBehaviour {
 	/// <summary>
 	/// Only the text alpha changes; the colour stays the same.
 	/// </summary>
-	public virtual void ChangeAlpha (float z)
+	public virtual void ChangeAlpha (float alpha)
 	{
-		float a;
-		Color color;
-		color = textMesh.color;
-		float b;
-		color.a = b = a = z;
-		Color c;
-		textMesh.color = c = color;
+		Color color = textMesh.color;
+		color.a = alpha;
+		textMesh.color = color;
 	}
 }
