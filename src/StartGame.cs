@@ -11,7 +11,7 @@ public class StartGame : MonoBehaviour {
 	public virtual void Start () 
 	{
 		// The fader is created at y -20 and is used by OnPressed.
-		fader = (Transform)Transform.Instantiate(faderPrefab, new Vector3(0,-20), Quaternion.identity);
+		fader = Transform.Instantiate(faderPrefab, new Vector3(0,-20), Quaternion.identity);
 		DarkTonic.MasterAudio.MasterAudio.PlaySound ("t1");
 	}
 	

@@ -44,12 +44,12 @@ public class StartSignal : MonoBehaviour {
 			gameObject.layer = 8;
 			int mask = 256;
 			mask = ~mask;
-			if( Physics.Raycast(transform.position, (Vector3)raycastDirection[i], out hit, 25, mask))  
+			if( Physics.Raycast(transform.position, raycastDirection[i], out hit, 25, mask))  
 			{
 				// Only objects tagged Cable or named "Moving" receive Hit.
-				if(((Collider)hit.collider).CompareTag("Cable") || hit.collider.name.Equals("Moving"))
+				if(hit.collider.CompareTag("Cable") || hit.collider.name.Equals("Moving"))
 				{
-					((Collider)hit.collider).gameObject.SendMessageUpwards("Hit", gameObject);
+					hit.collider.gameObject.SendMessageUpwards("Hit", gameObject);
 				}
 			}
 		}
