@@ -4,7 +4,7 @@ public class AntenasControl : MonoBehaviour {
 
     public Component[] antenas;
     private bool block;
-    private bool block2;
+    private bool blockKick;
 	
 	// Use this for initialization
 	void Start () {
@@ -26,17 +26,17 @@ public class AntenasControl : MonoBehaviour {
         }
     }
 
-    public void Kick(int n)
+    public void Kick(int deleteNumber)
     {
-        if (!block2)
+        if (!blockKick)
         {
-            block2 = true;
+            blockKick = true;
             antenas = gameObject.GetComponentsInChildren(typeof(Antena));
             foreach (Antena antena in antenas)
             {
-                antena.Kick(n);
+                antena.Kick(deleteNumber);
             }
-            block2 = false;
+            blockKick = false;
         }
     }
 }

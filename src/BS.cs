@@ -7,8 +7,8 @@ public class BS : MonoBehaviour {
 	/// <summary>
 	/// Shows the start button held down, greyed, while General blocks it, and white again after.
 	/// </summary>
-	public virtual void Pressed (bool a) {
-	if(a) {
+	public virtual void Pressed (bool pressed) {
+	if(pressed) {
 		button.color = new Color(0.5f,0.5f,0.5f,1);
 		}else {
 		button.color = new Color(1,1,1,1);

@@ -76,13 +76,13 @@ public class General : MonoBehaviour {
 		
 	}
 	}
-	public virtual void Ending (bool z) {
-	ending = z;
+	public virtual void Ending (bool isEnding) {
+	ending = isEnding;
 	}
 	
-		public virtual void BlockButton (bool a) {
-	bblock = a;
-	 bs.Pressed(a);
+		public virtual void BlockButton (bool blocked) {
+	bblock = blocked;
+	 bs.Pressed(blocked);
 	 
 
 	}
@@ -90,8 +90,8 @@ public class General : MonoBehaviour {
 		return fault;
 	}
 	
-	public virtual void SetFault (bool b) {
-		fault = b;
+	public virtual void SetFault (bool hasFault) {
+		fault = hasFault;
 	}
 	
 		public virtual bool IsBBlocked () {
